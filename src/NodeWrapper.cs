@@ -24,7 +24,7 @@ namespace TreeLibrary
         }
         public unsafe NodeWrapper(int hashCode)
         {
-            Node* node = (Node*)Module1.@new(200u);
+            Node* node = (Node*)Module1.@new((uint)sizeof(Node));
             bool constructed = false;
             Node* result;
 
@@ -65,11 +65,11 @@ namespace TreeLibrary
         }
         public unsafe double ItsStartAngle
         {
-            get { return *(double*)((nint)_node + 112); }
+            get { return _node->startAngle; }
         }
         public unsafe double ItsWedgeAngle
         {
-            get { return *(double*)((nint)_node + 120); }
+            get { return _node->wedgeAngle; }
         }
         /// <summary>
         /// A node is a leaf exactly when its child count at offset 180 is zero.
@@ -77,25 +77,25 @@ namespace TreeLibrary
         public unsafe bool IsLeafNode
         {
             [return: MarshalAs(UnmanagedType.U1)]
-            get { return *(int*)((nint)_node + 180) == 0; }
+            get { return _node->childCount == 0; }
         }
         public unsafe int ItsChildCount
         {
-            get { return *(int*)((nint)_node + 180); }
+            get { return _node->childCount; }
         }
         public unsafe uint ItsNodeId
         {
             // The stored signed int is reinterpreted as unsigned, so negative values come back as
             // large ids.
-            get { return (uint)(*(int*)((nint)_node + 96)); }
+            get { return (uint)_node->nodeId; }
         }
         public unsafe int ItsDepthFromPrecious
         {
-            get { return *(int*)((nint)_node + 156); }
+            get { return _node->depthFromPrecious; }
         }
         public unsafe int ItsNameHash
         {
-            get { return *(int*)((nint)_node + 72); }
+            get { return _node->nameHash; }
         }
         public unsafe NodeWrapper SetThePrecious()
         {
@@ -142,9 +142,8 @@ namespace TreeLibrary
                 points[index] = new NodePoint();
                 // Each corner is 16 bytes further into the native node, so corner k is read at
                 // offsets 8+16k and 16+16k: corner 0 at 8/16, corner 3 at 56/64.
-                Node* ptr = (Node*)(byteOffset + (long)_node);
-                points[index].x = *(double*)((nint)ptr + 8);
-                points[index].y = *(double*)((nint)ptr + 16);
+                points[index].x = _node->corners[2 * index];
+                points[index].y = _node->corners[2 * index + 1];
                 index += 1; byteOffset += 16;
             } while (byteOffset < 64);
 
@@ -152,11 +151,11 @@ namespace TreeLibrary
         }
         public unsafe double ItsValue
         {
-            get { return *(double*)((nint)_node + 80); }
+            get { return _node->value; }
         }
         public unsafe double ItsCombinedValue
         {
-            get { return *(double*)((nint)_node + 88); }
+            get { return _node->combinedValue; }
         }
         /// <summary>
         /// Colour lives only in this wrapper; two wrappers of one node keep separate colours.
