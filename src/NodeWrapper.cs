@@ -1,15 +1,11 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace TreeLibrary
 {
     public class NodePoint
     {
-      public double x;
-      public double y;
-      public NodePoint()
-      {
-      }
+        public double x;
+        public double y;
     }
     public class NodeWrapper
     {
@@ -20,7 +16,7 @@ namespace TreeLibrary
 
         public unsafe NodeWrapper(Node* node)
         {
-                _node = node;
+            _node = node;
         }
         public unsafe NodeWrapper(int hashCode)
         {
@@ -76,7 +72,6 @@ namespace TreeLibrary
         /// </summary>
         public unsafe bool IsLeafNode
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return _node->childCount == 0; }
         }
         public unsafe int ItsChildCount
