@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Security;
-using System.Security.Policy;
 using System.Runtime.ConstrainedExecution;
 
 namespace TreeLibrary
@@ -21,7 +19,6 @@ namespace TreeLibrary
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
-                System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
                 // lockTaken is set only once the lock is held, so the finally releases it only in
                 // that case.
                 System.Threading.Monitor.Enter(@lock, ref lockTaken);
@@ -63,21 +60,19 @@ namespace TreeLibrary
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
-                System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
                 System.Threading.Monitor.Enter(@lock, ref lockTaken);
                 // The lock is held for the whole walk, so handlers added at the same moment wait
                 // until all have run.
-                IEnumerator eenumerator = this.GetEnumerator();
+                IEnumerator enumerator = this.GetEnumerator();
                 try
                 {
-                    while (eenumerator.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        ((EventHandler)eenumerator.Current).Invoke(source, arguments);
+                        ((EventHandler)enumerator.Current).Invoke(source, arguments);
                     }
                 }
                 finally
                 {
-                    IEnumerator enumerator = eenumerator;
                     // Disposes the enumerator only if it supports it, even when a handler throws.
                     IDisposable disposable = enumerator as IDisposable;
                     if (disposable != null)
