@@ -129,8 +129,8 @@ namespace TreeLibrary
             // back.
             Module1.abg(_node, startAngle, wedgeAngle, innerRadius, outerRadius);
             NodePoint[] points = new NodePoint[4];
-            int index = 0; int byteOffset = 0;
-            // Runs exactly four times (byte offsets 0, 16, 32, 48), filling all four slots of the
+            int index = 0;
+            // Runs exactly four times, once for each corner, filling all four slots of the
             // array.
             do
             {
@@ -139,8 +139,8 @@ namespace TreeLibrary
                 // offsets 8+16k and 16+16k: corner 0 at 8/16, corner 3 at 56/64.
                 points[index].x = _node->corners[2 * index];
                 points[index].y = _node->corners[2 * index + 1];
-                index += 1; byteOffset += 16;
-            } while (byteOffset < 64);
+                index += 1;
+            } while (index < 4);
 
             return points;
         }
